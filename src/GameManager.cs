@@ -187,11 +187,11 @@ public class GameManager : MonoBehaviour
     ////////////////////////////
     public void Instagram()
     {  
-        Application.OpenURL(PlayerPrefs.GetString("instagram_url"));  
+        Application.OpenURL(instagram);  
     }
     public void Facebook()
     {
-        Application.OpenURL(PlayerPrefs.GetString("facebook_url"));
+        Application.OpenURL(facebook);
     }
     public void AddMoneyForAds()
     {
@@ -203,5 +203,10 @@ public class GameManager : MonoBehaviour
     }
     public void NoAds()
     {
+        if (ServicesManager.instance.Purchase("noAds"))
+        {
+            PlayerPrefs.SetInt("noAds", 1);
+            PlayerPrefs.Save();
+        }
     }
 }

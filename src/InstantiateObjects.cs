@@ -36,6 +36,7 @@ public class InstantiateObjects : MonoBehaviour
     private void Start()
     {
         instance = this;
+        ThrowObjects();
     }
 
     private void FixedUpdate()
