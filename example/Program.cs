@@ -49,7 +49,7 @@ public static class Program
         else if (verb == "click" && (words.Length == 2 || words.Length == 3))
         {
             MonoBehaviour script = GameObject.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(s =>
-                s.GetType().GetMethod(words[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly) != null);
+                s.GetType().GetMethod(words[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)?.GetParameters().Length == words.Length - 2);
             if (script == null)
                 return false;
             Engine.Call(script, words[1], words.Skip(2).ToArray());
