@@ -146,6 +146,11 @@ public class Guns : MonoBehaviour
 
     public void Shoot()
     {
+        // Until a thrown object has been found there is nothing to aim at.
+        if (targetTransform == null)
+        {
+            return;
+        }
 
         // The direction runs from the gun's pivot, not from bulletPosition. It is normalized so
         // bullet speed equals bulletSpeed at any distance.
