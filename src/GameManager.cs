@@ -6,7 +6,7 @@ public class GameManager : MonoBehaviour
 {
     public static GameManager instance { get; set; }
 
-    [Header("Fcebook and Instagram URL")]
+    [Header("Facebook and Instagram URL")]
     public string facebook;
     public string instagram;
 
@@ -36,7 +36,7 @@ public class GameManager : MonoBehaviour
     void Start()
     {
         // PlayerPrefs gives 0 for a missing key, so on first run sound is on and ads are shown.
-        int sou = PlayerPrefs.GetInt("mute");
+        int mute = PlayerPrefs.GetInt("mute");
 
         instance = this;
         sounds = gameObject.AddComponent<AudioSource>();
@@ -56,7 +56,7 @@ public class GameManager : MonoBehaviour
             score = 0;
         }
 
-        if (sou == 0)
+        if (mute == 0)
         {
             sound.SetActive(true);
         }

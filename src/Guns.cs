@@ -154,11 +154,11 @@ public class Guns : MonoBehaviour
 
         // The direction runs from the gun's pivot, not from bulletPosition. It is normalized so
         // bullet speed equals bulletSpeed at any distance.
-        Vector2 directonBullet = targetTransform.position - transform.position;
-        directonBullet.Normalize();
+        Vector2 bulletDirection = targetTransform.position - transform.position;
+        bulletDirection.Normalize();
 
         GameObject bullet = Instantiate(bulletPrefab, bulletPosition.position, Quaternion.identity);
-        bullet.GetComponent<Rigidbody2D>().velocity = directonBullet * bulletSpeed;
+        bullet.GetComponent<Rigidbody2D>().velocity = bulletDirection * bulletSpeed;
 
         GetComponent<Animation>().Play();
         GameManager.instance.ShootSound();

@@ -115,18 +115,18 @@ public class InstantiateObjects : MonoBehaviour
         // Health is reset first so the break branch does not run again in the next step.
         health = 100;
 
-        GameObject bullet = Instantiate(prefab, transform.position, Quaternion.identity);
-        bullet.gameObject.AddComponent<SpriteRenderer>();
-        bullet.gameObject.AddComponent<Rigidbody2D>();
-        bullet.gameObject.AddComponent<BoxCollider2D>();
-        bullet.gameObject.AddComponent<Explodable>();
+        GameObject thrownObject = Instantiate(prefab, transform.position, Quaternion.identity);
+        thrownObject.gameObject.AddComponent<SpriteRenderer>();
+        thrownObject.gameObject.AddComponent<Rigidbody2D>();
+        thrownObject.gameObject.AddComponent<BoxCollider2D>();
+        thrownObject.gameObject.AddComponent<Explodable>();
 
         
 
-        bullet.GetComponent<Explodable>().shatterType = Explodable.ShatterType.Voronoi;
-        bullet.GetComponent<Explodable>().extraPoints = 10;
-        bullet.GetComponent<BoxCollider2D>().size = new Vector2(2.25f, 2.25f);
-        bullet.GetComponent<Rigidbody2D>().mass = 1.1f;
+        thrownObject.GetComponent<Explodable>().shatterType = Explodable.ShatterType.Voronoi;
+        thrownObject.GetComponent<Explodable>().extraPoints = 10;
+        thrownObject.GetComponent<BoxCollider2D>().size = new Vector2(2.25f, 2.25f);
+        thrownObject.GetComponent<Rigidbody2D>().mass = 1.1f;
         objectNumber++;
 
         // The counter is incremented before this check, so 89 becomes 90, then 0, and "object0" is
@@ -138,11 +138,11 @@ public class InstantiateObjects : MonoBehaviour
 
         Sprite sprite = Resources.Load<Sprite>("object" + objectNumber);
         
-        Rigidbody2D rgdb = bullet.gameObject.GetComponent<Rigidbody2D>();
+        Rigidbody2D rb = thrownObject.gameObject.GetComponent<Rigidbody2D>();
 
-        bullet.GetComponent<SpriteRenderer>().sprite = sprite;
+        thrownObject.GetComponent<SpriteRenderer>().sprite = sprite;
 
-        rgdb.AddForce(transform.up * thrust);
+        rb.AddForce(transform.up * thrust);
 
     }
 }
