@@ -116,10 +116,10 @@ public class InstantiateObjects : MonoBehaviour
         health = 100;
 
         GameObject thrownObject = Instantiate(prefab, transform.position, Quaternion.identity);
-        thrownObject.gameObject.AddComponent<SpriteRenderer>();
-        thrownObject.gameObject.AddComponent<Rigidbody2D>();
-        thrownObject.gameObject.AddComponent<BoxCollider2D>();
-        thrownObject.gameObject.AddComponent<Explodable>();
+        thrownObject.AddComponent<SpriteRenderer>();
+        thrownObject.AddComponent<Rigidbody2D>();
+        thrownObject.AddComponent<BoxCollider2D>();
+        thrownObject.AddComponent<Explodable>();
 
         
 
@@ -138,7 +138,7 @@ public class InstantiateObjects : MonoBehaviour
 
         Sprite sprite = Resources.Load<Sprite>("object" + objectNumber);
         
-        Rigidbody2D rb = thrownObject.gameObject.GetComponent<Rigidbody2D>();
+        Rigidbody2D rb = thrownObject.GetComponent<Rigidbody2D>();
 
         thrownObject.GetComponent<SpriteRenderer>().sprite = sprite;
 

@@ -43,7 +43,7 @@ public class ShopManager : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-        Debug.Log(PlayerPrefs.GetString("player_gun").ToString());
+        Debug.Log(PlayerPrefs.GetString("player_gun"));
 
 
 	}
