@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Each job through the scenes as example/ lays them out, from cleared PlayerPrefs.
+// Each part of the game through the scenes as example/ lays them out, from cleared PlayerPrefs.
 public class GameTests
 {
     static string Scene => SceneManager.GetActiveScene().name;
